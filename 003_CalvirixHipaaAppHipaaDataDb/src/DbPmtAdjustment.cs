@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Data;
+using Calvirix.Hipaa.Data;
+using Calvirix.Hipaa.App.DbDAL;
+
+namespace Calvirix.Hipaa.App.HipaaDataDb
+{
+	class DbPmtAdjustment
+	{
+		internal static void Post(int AdjudicationID, List<Calvirix.Hipaa.Data.PmtAdjustment> adjustments, DbCtx ctx)
+		{
+			foreach (var adj in adjustments)
+			{
+				var fields = new List<Calvirix.Hipaa.App.DbDAL.DbField>();
+
+				fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("AdjudicationID", AdjudicationID, SqlDbType.Int, false));
+				fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("Group", adj.GroupCode, SqlDbType.VarChar, true));
+				fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("Reason", adj.ReasonCode, SqlDbType.VarChar, true));
+				fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("Amount", adj.Amount, SqlDbType.VarChar, true));
+
+				DAL.Insert("LineAdjustments", fields, ctx);
+			}
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System.Reflection;
+
+using Calvirix.Hipaa.App.DbDAL;
+using Calvirix.Hipaa.Data.H835;
+using Calvirix.Edi.Bin;
+
+
+namespace Calvirix.Hipaa.App.HipaaDataDb
+{
+    class DbRefField
+    {
+        public int DbOridnal {get; set;}
+        public PropertyInfo PI {get; set;}
+        public DbFieldType  FieldType {get; set;}
+
+    }
+}

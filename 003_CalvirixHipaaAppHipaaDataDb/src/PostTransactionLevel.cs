@@ -1,0 +1,4 @@
+namespace Calvirix.Hipaa.App.HipaaDataDb
+{
+    public enum PostTransactionLevel { File, ISA, ST, BillingProvider }
+}
