@@ -24,6 +24,10 @@ namespace Calvirix.Hipaa.App.DbDAL
             con = c;
             txn = t;
         }
+        public DbCtx(SqlConnection c)
+        {
+            con = c;
+        }
     }
     public static class DAL
     {

@@ -104,6 +104,14 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
                 DbCtx ctx = new DbCtx(con);
 
                 //order maters
+                deleteAllTableRows("PmtAdjustments", con);
+                deleteAllTableRows("LineAdjudications", con);
+                deleteAllTableRows("ServiceLineNotes", con);
+                deleteAllTableRows("ServiceLineSegments", con);
+                deleteAllTableRows("ClaimNotes", con);
+                deleteAllTableRows("ClaimSegments", con);
+                deleteAllTableRows("OtherSubscribers", con);
+                deleteAllTableRows("EdiSegments", con);
                 deleteAllTableRows("DiagnosticCodes", con);
                 deleteAllTableRows("ServiceLines", con);
                 deleteAllTableRows("Claims", con);
@@ -115,9 +123,9 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
                 deleteAllTableRows("Providers", con);
                 deleteAllTableRows("Payers", con);
 
+                deleteAllTableRows("Edi837", con);
                 deleteAllTableRows("EdiGS", con);
                 deleteAllTableRows("EdiISA", con);
-                deleteAllTableRows("Edi837", con);
             }
 
         }

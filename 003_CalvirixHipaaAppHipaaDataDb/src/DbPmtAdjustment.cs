@@ -22,5 +22,16 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 				DAL.Insert("LineAdjustments", fields, ctx);
 			}
 		}
+
+		/// <summary>
+		/// An 835 service line payment's adjustment (CAS).
+		/// </summary>
+		internal static void PostServiceLineAdjustment(Calvirix.Hipaa.Data.PmtAdjustment adj, int ServiceLinePmtID, DbCtx ctx)
+		{
+			var fields = ClassRefection.GetProperties(adj);
+			fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("ServiceLinePmtID", ServiceLinePmtID, SqlDbType.Int, false));
+
+			DAL.Insert("PmtAdjustments", fields, ctx);
+		}
 	}
 }

@@ -7,7 +7,7 @@ using Calvirix.Hipaa.App.DbDAL;
 
 namespace Calvirix.Hipaa.App.HipaaDataDb
 {
-	class EdiGS
+	public class EdiGS
 	{
 		public int ID { get; set; }
 

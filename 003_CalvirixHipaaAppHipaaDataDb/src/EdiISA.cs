@@ -8,7 +8,7 @@ using Calvirix.Hipaa.App.DbDAL;
 
 namespace Calvirix.Hipaa.App.HipaaDataDb
 {
-	class EdiISA
+	public class EdiISA
 	{
 		public int ID { get; set; }
 

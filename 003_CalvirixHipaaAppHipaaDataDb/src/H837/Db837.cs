@@ -8,7 +8,7 @@ using Calvirix.Hipaa.App.DbDAL;
 
 namespace Calvirix.Hipaa.App.HipaaDataDb.H837
 {
-    internal class Db837
+    public class Db837
     {
         public int ID { get; set; }
         public int GSId { get; set; }

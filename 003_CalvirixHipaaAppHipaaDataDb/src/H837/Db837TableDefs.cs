@@ -364,6 +364,17 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837 {
 					[Quantity] [decimal](18, 2) NULL
 				) ON [PRIMARY]"
 				#endregion
+#region T18: LineAdjudications
+				,@"CREATE TABLE [dbo].[LineAdjudications](
+					[ID] [int] IDENTITY(1,1) NOT NULL CONSTRAINT [PK_LineAdjudications] PRIMARY KEY CLUSTERED (ID ASC),
+					[ServiceLineID] [int] NOT NULL Constraint [FK_LineAdjudications_ServiceLines] Foreign Key References ServiceLines(ID),
+					[OtherPayerID] [varchar](80) NULL,
+					[ProcCodeQualifier] [char](2) NULL,
+					[ProcCode] [varchar](48) NULL,
+					[PaidAmount] [money] NULL,
+					[PatientAmount] [money] NULL
+				) ON [PRIMARY]"
+#endregion
 #endregion
 			});
 

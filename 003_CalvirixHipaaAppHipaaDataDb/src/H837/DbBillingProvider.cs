@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 
 namespace Calvirix.Hipaa.App.HipaaDataDb.H837 {
-    internal class DbBillingProvider {
+    public class DbBillingProvider {
         static List<DbRefField> _DbFields;
 
         public int ID { get; set; }

@@ -40,7 +40,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837 {
         public string AutoAccidentCountryCode { get; set; }
         public string SpecialProgram { get; set; }
         public string DelayReason { get; set; }
-        public string PatientPaid { get; set; }
+        public decimal? PatientPaid { get; set; }
         public string MedicalRecordNo { get; set; }
         public string AutoAccidentState { get; set; }
         public string AdmissionTypeCode { get; set; }

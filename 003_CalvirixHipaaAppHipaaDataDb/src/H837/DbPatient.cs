@@ -74,7 +74,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837 {
         }
 
         public static List<DbPatient> RetrieveManyByGSId(string ConnectionString, int SubscriberID) {
-            string sql = "Select * From DbPatient where SubscriberID=" + SubscriberID.ToString();
+            string sql = "Select * From Patients where SubscriberID=" + SubscriberID.ToString();
 
             return DbReflection.RetrieveMany<DbPatient>(ConnectionString, sql, ref _DbFields);
         }

@@ -162,6 +162,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837
                 }
 
                 int subID = DAL.Insert("ServiceLines", pms, ctx);
+                DbLineAdjudication.Post(subID, sl.LineAdjudications, ctx);
 
                 foreach (Calvirix.Hipaa.Data.Segment.PWK p in sl.PWKs)
                     DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", subID, p, ctx);
