@@ -25,7 +25,6 @@ namespace Calvirix.Hipaa.Tests
         public void TestingReflectionWritesTheReportOfTheHipaaDataTypes()
         {
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Test Reflection.txt");
-            File.WriteAllText(file, "old");
             int boxes = 0;
             using (var timer = new Timer { Interval = 200 })
             {
