@@ -59,6 +59,7 @@ namespace Calvirix.Hipaa.Tests
 
             drillDown(0);
             Assert.Equal(new[] { "12 ELM RD", "" }, column("Address"));
+            Assert.Equal("18", column("PatientRelationCode")[0]);
             drillDown(1);
             Assert.Equal(MainForm.Rows.Patients, form.Showing);
             Assert.Equal(new[] { "19" }, column("RelationshipCode"));
@@ -78,6 +79,7 @@ namespace Calvirix.Hipaa.Tests
             Assert.Equal(150m.ToString("C"), column("TotalCharge").Single());
             drillDown(0);
             Assert.Equal(new[] { "99213", "81002" }, column("ProcedureCode"));
+            Assert.Equal("1", column("Quantity")[0]);
             Assert.Equal(new[] { "J449", "R05" }, form.DiagCodes.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Code"].Value));
         }
 

@@ -66,7 +66,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 			gcList.Add( new DbGridColumn("Zip"));
 			gcList.Add( new DbGridColumn("Gender", "Sex"));
 			gcList.Add( new DbGridColumn("DOB"));
-			gcList.Add( new DbGridColumn("PatientRelationsCode", "Relation"));
+			gcList.Add( new DbGridColumn("PatientRelationCode", "Relation"));
 			gcList.Add( new DbGridColumn("PayerResponsibilityCode", "Payer Resp"));
 			gcList.Add( new DbGridColumn("GroupPolicyName", "Group Policy"));
 			gcList.Add( new DbGridColumn("GroupPolicyNumber", "Group #"));
@@ -169,7 +169,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 			gcList.Add( new DbGridColumn("ProcedureCode", "Proc. Code"));
 			gcList.Add( new DbGridColumn("ProcedureCodeModifiers", "Modifiers"));
 			gcList.Add( new DbGridColumn("UoMCode", "UoM"));
-			gcList.Add( new DbGridColumn("ServiceUnitCount", "Count"));
+			gcList.Add( new DbGridColumn("Quantity", "Count"));
 			gcList.Add( new DbGridColumn("ServiceDate", "Service Date"));
 			gcList.Add( new DbGridColumn("ServiceEndDate", "End Date"));
 			gcList.Add( new DbGridColumn("NUBC"));
