@@ -120,15 +120,14 @@ namespace Calvirix.Hipaa.Tests
         }
 
         [Fact]
-        public void ClaimsByBatchDateRangeEndAtTheMidnightThatStartsTheLastDay()
+        public void ClaimsByBatchDateRangeTakeTheWholeLastDay()
         {
-            form.From.Value = new DateTime(2020, 12, 30);
-            form.To.Value = new DateTime(2020, 12, 31, 18, 0, 0);
+            form.From.Value = form.To.Value = new DateTime(2020, 12, 31);
+            search("Claims by batch date");
+            Assert.Equal(new[] { "PCN1", "PCN2" }, column("PatientControlNo").OrderBy(c => c));
+            form.From.Value = form.To.Value = new DateTime(2020, 12, 30);
             search("Claims by batch date");
             Assert.Equal(new[] { "PCN3" }, column("PatientControlNo"));
-            form.To.Value = new DateTime(2021, 1, 1);
-            search("Claims by batch date");
-            Assert.Equal(new[] { "PCN1", "PCN2", "PCN3" }, column("PatientControlNo").OrderBy(c => c));
         }
 
         [Fact]
@@ -169,6 +168,12 @@ namespace Calvirix.Hipaa.Tests
             drillDown(0);
             click("PayerID", 0);
             Assert.StartsWith("BIG PLAN\r\n", form.Record.Text);
+            click("BillingProviderID", 0);
+            Assert.StartsWith("RIVERSIDE CLINIC\r\n", form.Record.Text);
+            string subscriber = column("FirstName")[1];
+            drillDown(1);
+            click("SubscriberID", 0);
+            Assert.StartsWith(subscriber + " ", form.Record.Text);
         }
     }
 }

@@ -74,10 +74,10 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 			gcList.Add( new DbGridColumn("ClaimFilingCode", "Filing code"));
 			gcList.Add( new DbGridColumn("CasualtyClaimNo", "Casualty Claim"));
 			gcList.Add( new DbGridColumn("CasualtyClaimContact", "Casualty Contact"));
-			// PayerID is the only entry in this file whose link target is Payer. Every other
-			// linked entry targets BillingProvider or Patient.
+			// PayerID is the only entry in this file whose link target is Payer, and BillingProviderID
+			// the only one whose target is BillingProviderLevel.
 			gcList.Add(new DbGridColumn("PayerID", "Payer", DbGridColumnType.LinkedColum, DbGridLinkedColumnType.Payer));
-			gcList.Add(new DbGridColumn("BillingProviderID", "Billing Provider", DbGridColumnType.LinkedColum, DbGridLinkedColumnType.BillingProvider));
+			gcList.Add(new DbGridColumn("BillingProviderID", "Billing Provider", DbGridColumnType.LinkedColum, DbGridLinkedColumnType.BillingProviderLevel));
 			gcList.Add(new DbGridColumn("Created", "Created On"));
 
 			return gcList;
@@ -107,9 +107,9 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 			gcList.Add( new DbGridColumn("Pregnant"));
 			gcList.Add( new DbGridColumn("CasualtyClaimNo", "Casualty Claim"));
 			gcList.Add( new DbGridColumn("CasualtyClaimContact", "Casualty Contact"));
-			// SubscriberID is declared as a linked column with DbGridLinkedColumnType.Patient as
+			// SubscriberID is declared as a linked column with DbGridLinkedColumnType.Subscriber as
 			// its target type.
-			gcList.Add(new DbGridColumn("SubscriberID", "Subscriber", DbGridColumnType.LinkedColum, DbGridLinkedColumnType.Patient));
+			gcList.Add(new DbGridColumn("SubscriberID", "Subscriber", DbGridColumnType.LinkedColum, DbGridLinkedColumnType.Subscriber));
 			gcList.Add(new DbGridColumn("Created", "Created On"));
 			
 			return gcList;

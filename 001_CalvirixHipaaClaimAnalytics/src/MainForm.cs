@@ -12,6 +12,7 @@ using System.Data;
 using System.Windows.Forms;
 using Calvirix.Hipaa.App.SqlUtil;
 using Calvirix.Hipaa.App.HipaaDataDb;
+using Calvirix.Hipaa.App.HipaaDataDb.H837;
 
 namespace Calvirix.Hipaa.ClaimAnalytics
 {
@@ -166,6 +167,17 @@ namespace Calvirix.Hipaa.ClaimAnalytics
                     DbPerson person = SelectDb.GetPersonByPatientID(id);
                     if (person != null)
                         return string.Format("{0}\r\n{1:0}\r\nBorn {2:d}", person.Name, person.Address, person.DOB);
+                    break;
+                case DbGridLinkedColumnType.Subscriber:
+                    DbSubscriber subscriber = SelectDb.GetSubscriberByID(id);
+                    person = subscriber == null ? null : SelectDb.GetPersonByID(subscriber.PersonID.Value);
+                    if (person != null)
+                        return string.Format("{0}\r\n{1:0}\r\nBorn {2:d}", person.Name, person.Address, person.DOB);
+                    break;
+                case DbGridLinkedColumnType.BillingProviderLevel:
+                    DbBillingProvider billingProvider = DbBillingProvider.RetrieveOneByID(SelectDb.ConnectionString, id);
+                    if (billingProvider != null)
+                        return record(DbGridLinkedColumnType.BillingProvider, billingProvider.ProviderID);
                     break;
             }
             return "No " + type + " record with ID " + id;

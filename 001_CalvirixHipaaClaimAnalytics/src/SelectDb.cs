@@ -142,11 +142,11 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 				Inner Join Claims C On C.PatientID = Pat.ID
 				Where E837.BatchDateTime Between @dtFrom and @dtTo";
 				
-			// .Date drops the time of day, and BETWEEN is inclusive. A batch stamped during the
-			// afternoon of the dtTo day lies after that day's midnight and is left out.
+			// .Date drops the time of day, and BETWEEN is inclusive. @dtTo is the last instant that a
+			// DateTime column holds on the dtTo day, 23:59:59.997, so a batch of any time that day is found.
 			return createDataTable(sql, _claims,
 				new SqlParameter("@dtFrom", SqlDbType.DateTime) { Value = dtFrom.Date },
-				new SqlParameter("@dtTo", SqlDbType.DateTime) { Value = dtTo.Date });
+				new SqlParameter("@dtTo", SqlDbType.DateTime) { Value = dtTo.Date.AddDays(1).AddMilliseconds(-3) });
         }
         
         internal static DataTable getSLines(int claimID)

@@ -2,9 +2,10 @@ namespace Calvirix.Hipaa.App.SqlUtil {
 	public enum DbGridColumnType { Text, LinkedColum }
 
 	/// <summary>
-	/// The kind of record that a linked column's ID opens.
+	/// The kind of record that a linked column's ID opens. BillingProvider names a Providers row,
+	/// BillingProviderLevel a BillingProviders row and Subscriber a Subscribers row.
 	/// </summary>
-	public enum DbGridLinkedColumnType { None, BillingProvider, Payer, Patient }
+	public enum DbGridLinkedColumnType { None, BillingProvider, Payer, Patient, Subscriber, BillingProviderLevel }
 
 	/// <summary>
 	/// One column of a search result grid: the field it shows, its caption and format, and for a
