@@ -140,10 +140,11 @@ namespace Calvirix.Hipaa.Tests
         }
 
         [Fact]
-        public void ServiceProvidersByNameShowZipAndCreatedDate()
+        public void ServiceProvidersByNameShowAddressZipAndCreatedDate()
         {
             form.LastName.Text = "RIVERSIDE";
             search("Service providers");
+            Assert.Equal(new[] { "100 MAIN ST" }, column("Address"));
             Assert.Equal(new[] { "62701-1234" }, column("Zip"));
             Assert.Equal(DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), column("Created").Single());
         }

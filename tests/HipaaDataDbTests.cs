@@ -118,6 +118,8 @@ namespace Calvirix.Hipaa.Tests
                 Assert.Equal("18", DbPatient.RetrieveOneByID(con, patient.ID).RelationshipCode);
                 DbPerson person = DbPerson.RetrieveById(con, patient.PersonID);
                 Assert.Equal("12 ELM RD", person.Address.Address1);
+                Assert.Equal("12 ELM RD, SPRINGFIELD, IL 62702", string.Format("{0}", person.Address));
+                Assert.Equal("PO BOX 9, SPRINGFIELD", new DbAddress { Address1 = "PO BOX 9", City = "SPRINGFIELD" }.ToString());
                 Assert.InRange(person.DOB.Value, new DateTime(1969, 1, 14), new DateTime(1971, 1, 16));
 
                 DbClaim claim = DbClaim.RetrieveClaimsByID(con, patient.ID).Single();

@@ -269,7 +269,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         private static string addressParams()
         {
             StringBuilder sb = new StringBuilder(120);
-            sb.Append("Address + ', ' + Address2 as Address,");
+            sb.Append("coalesce(Address + ', ' + Address2, Address) as Address,");
             sb.Append("City, ");
             sb.Append("State, ");
             // A value longer than five characters is split into a 5-4 form, so "123456789" becomes

@@ -25,7 +25,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 
         public string ToString(string format, IFormatProvider provider)
         {
-            switch ( format.ToUpper() )
+            switch ( (format ?? "0").ToUpper() )
             {
                 case "0":
                     return entire();
@@ -64,7 +64,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
             if (!string.IsNullOrEmpty(s))
                 s += ", ";
 
-            s += State.ToUpper() + " " + Zip; 
+            s += (State ?? "").ToUpper() + " " + Zip; 
 
             return clean(s);
         }

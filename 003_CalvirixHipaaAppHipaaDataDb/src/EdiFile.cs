@@ -88,10 +88,13 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
                             {
                                 // check for dup transactions
                                  string sSql = "Select count(*) from Edi835 where CheckOrEftNo = @CheckOrEftNo And PayerEIN = @PayerEIN";
-                                 SqlCommand cmd = new SqlCommand(sSql, con);
-                                 cmd.Parameters.AddWithValue("@CheckOrEftNo", hipaa.CheckOrEftNo ?? "");
-                                 cmd.Parameters.AddWithValue("@PayerEIN", hipaa.PayerEIN ?? "");
-                                 int nFound = Convert.ToInt32(cmd.ExecuteScalar());
+                                 int nFound;
+                                 using (SqlCommand cmd = new SqlCommand(sSql, con))
+                                 {
+                                     cmd.Parameters.AddWithValue("@CheckOrEftNo", hipaa.CheckOrEftNo ?? "");
+                                     cmd.Parameters.AddWithValue("@PayerEIN", hipaa.PayerEIN ?? "");
+                                     nFound = Convert.ToInt32(cmd.ExecuteScalar());
+                                 }
 
                                  if (nFound > 0)
                                  {

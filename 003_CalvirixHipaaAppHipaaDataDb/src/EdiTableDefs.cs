@@ -62,8 +62,8 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 
 				foreach (string t in EdiTables)
 				{
-					var dbCmd = new SqlCommand(t, cn);
-					dbCmd.ExecuteNonQuery();
+					using (var dbCmd = new SqlCommand(t, cn))
+						dbCmd.ExecuteNonQuery();
 				}
 			}
 		}
