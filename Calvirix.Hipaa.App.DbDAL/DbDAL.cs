@@ -38,7 +38,7 @@ namespace Calvirix.Hipaa.App.DbDAL
         /// </summary>
         public static int Insert(string table, List<DbField> fields, DbCtx ctx)
         {
-            SqlCommand cmd = new SqlCommand(buildSqlnsertString(table, fields), ctx.con, ctx.txn);
+            SqlCommand cmd = new SqlCommand(buildSqlInsertString(table, fields), ctx.con, ctx.txn);
             foreach (var v in fields) {
                 SqlParameter p = new SqlParameter("@" + v.Name, v.Value);
                 p.IsNullable = v.IsNullable;
@@ -49,7 +49,7 @@ namespace Calvirix.Hipaa.App.DbDAL
             // SCOPE_IDENTITY comes back as a decimal, so it is converted to int.
             return Convert.ToInt32(rtv);
         }
-        private static string buildSqlnsertString(string table, List<DbField> fields)
+        private static string buildSqlInsertString(string table, List<DbField> fields)
         {
             var sbCols = new StringBuilder("(");
             var sbValues = new StringBuilder("(");

@@ -131,7 +131,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 
 				if( p.PropertyType.IsGenericType)
 				{
-					string X = getGenricParameterType(p.PropertyType.GetGenericArguments()[0]);
+					string X = getGenericParameterType(p.PropertyType.GetGenericArguments()[0]);
 					Type G = p.PropertyType.GetGenericTypeDefinition();
 					if(G == typeof(Nullable<>))
 					{
@@ -187,7 +187,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 			return buildr.ToString();
 		}
 
-		private static string getGenricParameterType(Type t)
+		private static string getGenericParameterType(Type t)
 		{
 			switch (t.FullName)
 			{

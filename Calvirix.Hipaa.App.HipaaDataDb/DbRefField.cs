@@ -9,7 +9,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 {
     class DbRefField
     {
-        public int DbOridnal {get; set;}
+        public int DbOrdinal {get; set;}
         public PropertyInfo PI {get; set;}
         public DbFieldType  FieldType {get; set;}
 

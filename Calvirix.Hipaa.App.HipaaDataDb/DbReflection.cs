@@ -28,7 +28,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
             {
                 try 
 	            {
-		           f.DbOridnal = rd.GetOrdinal(f.PI.Name);
+		           f.DbOrdinal = rd.GetOrdinal(f.PI.Name);
 	            }
 	            catch (Exception e)
 	            {
@@ -50,7 +50,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
             foreach (PropertyInfo m in members)
             {
                 DbRefField def = new DbRefField();
-                def.DbOridnal = -1; // place holder
+                def.DbOrdinal = -1; // place holder
                 def.PI = m;
 
                 if (m.PropertyType == typeof(string))
@@ -107,7 +107,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
         {
             object obj = null;
 
-            int nCol = def.DbOridnal;
+            int nCol = def.DbOrdinal;
 
             switch (def.FieldType)
             {
@@ -118,7 +118,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
                     obj = GetInt(rd, nCol);
                     break;
                 case DbFieldType.DbDateTimeNullable:
-                    obj = GetDatTime(rd, nCol);
+                    obj = GetDateTime(rd, nCol);
                     break;
                 case DbFieldType.DbDecimalNullable:
                     obj = GetDecimal(rd, nCol);
@@ -171,7 +171,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 
         //------------------------------------
 
-        internal static DateTime? GetDatTime(SqlDataReader rd, int nCol)
+        internal static DateTime? GetDateTime(SqlDataReader rd, int nCol)
         {
             if (!rd.IsDBNull(nCol))
                 return rd.GetDateTime(nCol);

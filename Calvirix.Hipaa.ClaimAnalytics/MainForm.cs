@@ -159,7 +159,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
                         return string.Format("{0}\r\n{1:0}\r\nNPI {2}", provider.Name, provider.Address, provider.NPI);
                     break;
                 case DbGridLinkedColumnType.Payer:
-                    DbPayer payer = SelectDb.GetPayerID(id);
+                    DbPayer payer = SelectDb.GetPayerByID(id);
                     if (payer != null)
                         return string.Format("{0}\r\n{1:0}\r\nPayer ID {2}", payer.PayerName, payer.Address, payer.PayerID);
                     break;

@@ -293,7 +293,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         	return DbProvider.RetrieveById( ConnectionString, ID );
         }
         
-        public static DbPayer GetPayerID( int ID )
+        public static DbPayer GetPayerByID( int ID )
         {
         	return DbPayer.RetrieveById( ConnectionString, ID );
         }

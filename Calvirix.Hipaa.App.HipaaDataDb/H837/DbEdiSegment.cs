@@ -75,10 +75,10 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837 {
             return segID;
         }
 
-        static string segment2String( List<string> mia ) {
+        static string segment2String( List<string> values ) {
             string segment = null;
-            if( mia != null ) {
-                foreach( string value in mia ) {
+            if( values != null ) {
+                foreach( string value in values ) {
                     segment = segment + "\t" + value;
                 }
                 // remove leading DE Delimiter

@@ -124,8 +124,8 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837
 				dbFields.Add(new DbField("ReferringProviderID", ReferringProviderID, SqlDbType.Int, true));
 				dbFields.Add(new DbField("BillingProviderID", BillingProviderID, SqlDbType.Int, true));
 
-                int OhterSubscriberID = DAL.Insert("OtherSubscribers", dbFields, ctx);
-				DbPmtAdjustment.Post(DbAdjustmentParentTable.OtherSubscriber, OhterSubscriberID, subscriber.Adjustments, ctx);
+                int OtherSubscriberID = DAL.Insert("OtherSubscribers", dbFields, ctx);
+				DbPmtAdjustment.Post(DbAdjustmentParentTable.OtherSubscriber, OtherSubscriberID, subscriber.Adjustments, ctx);
 			}
 		}
 

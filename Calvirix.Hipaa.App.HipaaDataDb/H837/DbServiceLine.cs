@@ -161,21 +161,21 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837
                     pms.Add(new DbField("NoteTPO", getNoteTPO(sl), System.Data.SqlDbType.VarChar, true));
                 }
 
-                int subID = DAL.Insert("ServiceLines", pms, ctx);
-                DbLineAdjudication.Post(subID, sl.LineAdjudications, ctx);
+                int serviceLineID = DAL.Insert("ServiceLines", pms, ctx);
+                DbLineAdjudication.Post(serviceLineID, sl.LineAdjudications, ctx);
 
                 foreach (Calvirix.Hipaa.Data.Segment.PWK p in sl.PWKs)
-                    DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", subID, p, ctx);
+                    DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", serviceLineID, p, ctx);
                 foreach (Calvirix.Hipaa.Data.Segment.DTP d in sl.DTPs)
-                    DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", subID, d, ctx);
+                    DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", serviceLineID, d, ctx);
                 foreach (Calvirix.Hipaa.Data.Segment.REF r in sl.REFs)
-                    DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", subID, r, ctx);
+                    DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", serviceLineID, r, ctx);
                 foreach (Calvirix.Hipaa.Data.QuoteCode n in sl.Notes.Codes)
-                    DbNote.Post("ServiceLineNotes", "ServiceLineID", subID, n, ctx);
+                    DbNote.Post("ServiceLineNotes", "ServiceLineID", serviceLineID, n, ctx);
 
-                DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", subID, sl.HCP, ctx);
+                DbEdiSegment.Post("ServiceLineSegments", "ServiceLineID", serviceLineID, sl.HCP, ctx);
                 if (sl is ServiceLineP)
-                    postServiceLineP(sl as ServiceLineP, subID, ctx);
+                    postServiceLineP(sl as ServiceLineP, serviceLineID, ctx);
             }
         }
         static private void postServiceLineP(ServiceLineP slP, int servicelineID, DbCtx ctx)
