@@ -14,14 +14,11 @@ namespace Calvirix.Hipaa.App.DbDAL
     {
         public static void CreateDb(DbDef def)
         {
-            string query = createSqlDatabase(def);
-            string con = def.ConnectionStringMaster;
-            executeSQL(con, query);
+            executeSQL(def.ConnectionStringMaster, createSqlDatabase(def));
         }
         public static void CreateTables(DbDef def)
         {
-            string con = def.ConnectionString;
-            using (SqlConnection connection = new SqlConnection(con))
+            using (SqlConnection connection = new SqlConnection(def.ConnectionString))
             {
                 connection.Open();
                 foreach (var sql in def.TableDefs)
@@ -43,8 +40,7 @@ namespace Calvirix.Hipaa.App.DbDAL
                 str = " ON (NAME=" + Quote(def.DbFile) + ", FILENAME=" + Quote(mdf) + ") "
                     + "LOG ON (NAME=" + Quote(def.DbFile + "_log") + ", FILENAME=" + Quote(ldf) + ")";
             }
-            String cmd = "CREATE DATABASE " + QuoteName(def.DbName) + str;
-            return cmd;
+            return "CREATE DATABASE " + QuoteName(def.DbName) + str;
         }
         /// <summary>
         /// Doubles single quotes, so a'b becomes 'a''b', and null becomes an empty literal.

@@ -45,9 +45,8 @@ namespace Calvirix.Hipaa.App.DbDAL
                 p.SqlDbType = v.FieldType;
                 cmd.Parameters.Add(p);
             }
-            var rtv = cmd.ExecuteScalar();
             // SCOPE_IDENTITY comes back as a decimal, so it is converted to int.
-            return Convert.ToInt32(rtv);
+            return Convert.ToInt32(cmd.ExecuteScalar());
         }
         private static string buildSqlInsertString(string table, List<DbField> fields)
         {

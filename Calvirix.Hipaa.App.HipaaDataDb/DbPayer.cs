@@ -90,8 +90,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 				fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("Zip", payer.Address.Zip, SqlDbType.VarChar, true));
 			}
 
-			int nId = DAL.Insert("Payers", fields, ctx);
-			return nId;
+			return DAL.Insert("Payers", fields, ctx);
 		}
 
 		private static void Validate(USPayer payer)

@@ -90,8 +90,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 			fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("Gender", person.Gender, SqlDbType.Char, true));
 			fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("SSN", person.SSN, SqlDbType.Char, true));
 
-			int nId = DAL.Insert("People", fields, ctx);
-			return nId;
+			return DAL.Insert("People", fields, ctx);
 		}
 
 		private static void valid(Calvirix.Hipaa.Data.USPerson person)

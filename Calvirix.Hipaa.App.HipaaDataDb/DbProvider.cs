@@ -113,8 +113,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 				fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("Zip", provider.Address.Zip, SqlDbType.VarChar, true));
 			}
 
-			int nId = DAL.Insert("Providers", fields, ctx);
-			return nId;
+			return DAL.Insert("Providers", fields, ctx);
 		}
 
 		private static void Validate(USProvider provider)

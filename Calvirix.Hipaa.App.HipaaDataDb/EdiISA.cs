@@ -49,8 +49,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb
 			fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("DataElementSeparator", isa.EdiFile.DeDelimiter, SqlDbType.Char, false));
 			fields.Add(new Calvirix.Hipaa.App.DbDAL.DbField("ComponentSeparator", isa.EdiFile.ComponentDeDelimiter, SqlDbType.Char, false));
 
-			int nId = DAL.Insert("EdiISA", fields, ctx);
-			return nId;
+			return DAL.Insert("EdiISA", fields, ctx);
 		}
 
 		private static void Validate(CISA isa)

@@ -99,7 +99,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
             var list = new List<DataGridViewColumn>();
             foreach (DbGridColumn c in columns)
             {
-                DataGridViewColumn column = c.ColumnType == DbGridColumnType.LinkedColum ? new DataGridViewLinkColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
+                DataGridViewColumn column = c.ColumnType == DbGridColumnType.LinkedColum ? new DataGridViewLinkColumn() : new DataGridViewTextBoxColumn();
                 column.Name = c.Name;
                 column.DataPropertyName = c.Name;
                 column.HeaderText = c.Caption;

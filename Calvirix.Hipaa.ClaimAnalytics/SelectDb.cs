@@ -170,8 +170,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
         #region Retrieving Person, Business Entity, Payers by Querying
         internal static DataTable SearchPerson(string last, string first)
         {
-            string sql = SqlPerson(last, first);
-            return createDataTable(sql, _people);
+            return createDataTable(SqlPerson(last, first), _people);
         }
 
         private static string SqlPerson(string last, string first)
@@ -220,8 +219,7 @@ namespace Calvirix.Hipaa.ClaimAnalytics
 
         internal static DataTable ServiceProviders(string last, string first)
         {
-            string sql = sqlServiceProviders(last, first);
-            return createDataTable(sql, _providers);
+            return createDataTable(sqlServiceProviders(last, first), _providers);
         }
 
         private static string sqlServiceProviders(string last, string first)

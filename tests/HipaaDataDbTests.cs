@@ -49,7 +49,7 @@ namespace Calvirix.Hipaa.Tests
                 SelectDb.ConnectionString = db.Con;
                 var claims = SelectDb.ClaimsOfPatient(0).Rows.Cast<System.Data.DataRow>().Select(r => r["PatientControlNo"]);
                 Assert.Equal(new[] { "PCN1", "PCN2", "PCN3" }, claims);
-                Assert.Equal("005010X223A2", EdiGS.RetrieveOneByID(db.Con, 2).Version);
+                Assert.Equal(Guide837I, EdiGS.RetrieveOneByID(db.Con, 2).Version);
             }
         }
 

@@ -27,8 +27,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837 {
             fields.Add( new DbField( "SegmentID", segmentID( values ), SqlDbType.Char, false ) );
             fields.Add( new DbField( "DEs", segment2String( values ), SqlDbType.VarChar, true ) );
             fields.Add( new DbField( "CompDelimiter", delimiter, SqlDbType.Char, true ) );
-            int id = DAL.Insert( "EdiSegments", fields, ctx );
-            return id;
+            return DAL.Insert( "EdiSegments", fields, ctx );
         }
 
         internal static void Post( String table, String ParentIdField, int ParentID, GenericSegment segment, DbCtx ctx ) {
@@ -57,8 +56,7 @@ namespace Calvirix.Hipaa.App.HipaaDataDb.H837 {
             fields.Add( new DbField( "SegmentID", segmentID( values ), SqlDbType.Char, false ) );
             fields.Add( new DbField( "DEs", segment2String( values ), SqlDbType.VarChar, true ) );
             fields.Add( new DbField( "CompDelimiter", delimiter, SqlDbType.Char, true ) );
-            int id = DAL.Insert( table, fields, ctx );
-            return id;
+            return DAL.Insert( table, fields, ctx );
         }
 
         static string segmentID( List<string> values ) {
